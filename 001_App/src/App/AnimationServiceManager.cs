@@ -1,13 +1,9 @@
 using System;
 using Common.Core;
 using Common.Animations;
-using Common.Core.IO;
 using System.Net.NetworkInformation;
 using System.ServiceModel;
-using Common.Core.Environment;
-using Common.Core.Execution;
 using Common.Core.Logging;
-using Common.Core.Runtimes;
 using System.Threading;
 using Common.Animations.Contract.AnimationService;
 

@@ -2,8 +2,6 @@ using System;
 using Common.Core;
 using Common.Core.Logging;
 using System.Threading;
-using Common.Core.Runtimes;
-using Common.Core.Diagnostics.WCF;
 using App;
 using System.ServiceModel;
 

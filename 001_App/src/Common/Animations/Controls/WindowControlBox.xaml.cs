@@ -1,3 +1,4 @@
+using System;
 using Common.UI.Controls.Buttons;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,0 +1,34 @@
+using System.ServiceModel;
+
+namespace App {
+	/// <summary>
+	/// Opens the WCF clients of the local device service; null when the service can't be reached.
+	/// Each contract has a port of its own, as Mono's net.tcp listeners don't share one.
+	/// </summary>
+	public class WcfClientsController {
+		public const string AnimationServiceAddress = "net.tcp://localhost:47630/DeviceService/AnimationService";
+		public const string LoggingServiceAddress = "net.tcp://localhost:47631/DeviceService/LoggingService";
+
+		private static readonly WcfClientsController instance = new WcfClientsController();
+		public static WcfClientsController Instance {
+			get { return instance; }
+		}
+
+		public AnimationServiceClient CreateServiceClient() {
+			return Open(new AnimationServiceClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(AnimationServiceAddress)));
+		}
+
+		public LoggingServiceClient CreateOperationsClient() {
+			return Open(new LoggingServiceClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(LoggingServiceAddress)));
+		}
+
+		private static T Open<T>(T client) where T : class, ICommunicationObject {
+			try {
+				client.Open();
+				return client;
+			} catch {
+				return null;
+			}
+		}
+	}
+}
