@@ -13,7 +13,7 @@ namespace DriverInstaller {
         private readonly InstallContext context;
         private readonly FileDownloader downloader;
         private readonly DriverPackageInstaller packageInstaller;
-        private readonly Common.WinInterop.Synchronization.ReaderWriterLockSlim stateLock = new Common.WinInterop.Synchronization.ReaderWriterLockSlim();
+        private readonly ReaderWriterLockSlim stateLock = new ReaderWriterLockSlim();
         private DriverState state;
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace DriverInstaller {
         }
 
         #region Properties
-        public bool IsReady { get { return context.IsWindows8OrNewer; } }
+        public bool ItunesInstallerIsExists { get { return context.IsWindows8OrNewer; } }
         #endregion
 
         public bool CanInstall() {
@@ -174,6 +174,9 @@ namespace DriverInstaller {
         /// </summary>
         private void OnDownloadCompleted(object sender, EventArgs e) {
             SetState(DriverState.Installing);
+            Action<bool> handler = DownloadProcessCompleted;
+            if (handler != null)
+                handler(true);
             packageInstaller.InstallSupportPackages();
         }
 
@@ -222,7 +225,7 @@ namespace DriverInstaller {
 
         #region Events Finished
 
-        public event EventHandler Finished;
+        public event Action<bool> DownloadProcessCompleted;
 
         #endregion
 

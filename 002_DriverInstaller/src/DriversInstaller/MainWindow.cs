@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Threading;
+using App;
 using Common.UI.Controls;
 using Common.WinInterop.Helpers;
 using DriverInstaller;
@@ -29,7 +30,7 @@ namespace DriversInstaller
         /// The Collapsed defaults keep the Send Report and Try Again buttons hidden until a failure
         /// handler makes them visible.
         /// </summary>
-        public static readonly DependencyProperty WndwTitleProperty = DependencyProperty.Register("WndwTitle", typeof(String), typeof(FrameworkElement), new FrameworkPropertyMetadata(LocalizedStrings.Current.AppName));
+        public static readonly DependencyProperty WndwTitleProperty = DependencyProperty.Register("WndwTitle", typeof(String), typeof(FrameworkElement), new FrameworkPropertyMetadata(Localizer.Current.DiTitleName));
         public static readonly DependencyProperty SendReportVisibilityProperty = DependencyProperty.Register("SendReportVisibility", typeof(Visibility), typeof(FrameworkElement), new FrameworkPropertyMetadata(Visibility.Collapsed));
         public static readonly DependencyProperty TryAgainVisibilityProperty = DependencyProperty.Register("TryAgainVisibility", typeof(Visibility), typeof(FrameworkElement), new FrameworkPropertyMetadata(Visibility.Collapsed));
 
@@ -86,7 +87,7 @@ namespace DriversInstaller
         {
             get
             {
-                return LocalizedStrings.Current.Btn_TryAgain;
+                return Localizer.Current.DiBtnTryAgain;
             }
         }
 
@@ -94,7 +95,7 @@ namespace DriversInstaller
         {
             get
             {
-                return LocalizedStrings.Current.Btn_SendReport;
+                return Localizer.Current.DiBtnSendReport;
             }
         }
 
@@ -102,7 +103,7 @@ namespace DriversInstaller
         {
             get
             {
-                return LocalizedStrings.Current.Cntnt_Default;
+                return Localizer.Current.DiContentDefault;
             }
         }
 
@@ -134,13 +135,13 @@ namespace DriversInstaller
             // prompt, has run.
             Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate
             {
-                StatusText.Text = string.Format(LocalizedStrings.Current.Str_Completed, new object[0]);
-                WndwTitle = LocalizedStrings.Current.Wndw_Title_Completed;
+                StatusText.Text = string.Format(Localizer.Current.DiContentInstalled, new object[0]);
+                WndwTitle = Localizer.Current.DiTitleSuccessful;
                 if (ItunesInstallationManager.ItunesInstallerIsExists)
                 {
                     TaskbarHelper.SetTaskbarProgressState(Application.Current.MainWindow, Taskbar.TaskbarState.Normal);
                 }
-                if (MessageBox.Show(LocalizedStrings.Current.Msg_RestartRequired, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+                if (MessageBox.Show(Localizer.Current.DiRestartConfirmation, string.Empty, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
                     // Returning here skips launching the companion app and the exit below.
                     Shutdown.Restart();
@@ -148,7 +149,7 @@ namespace DriversInstaller
                 }
                 // The companion app is launched only when the user declines the restart. The
                 // installer then exits with code 0.
-                var startInfo = new ProcessStartInfo { FileName = ProcessLocator.LocateExecutable("WALTR2.exe") };
+                var startInfo = new ProcessStartInfo { FileName = ProcessLocator.ResolveInstallPath("WALTR2.exe") };
                 ProcessHelper.SafeStartProcess(new Process { StartInfo = startInfo });
                 Application.Current.Shutdown(0);
             }));
@@ -158,12 +159,12 @@ namespace DriversInstaller
         {
             // BeginInvoke queues this update without waiting, unlike the other handlers, which use
             // Invoke and block the installer thread until the UI has changed.
-            ItunesInstallationManager.ExtractionProcessBegin += delegate
+            ItunesInstallationManager.Started += delegate
             {
                 Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
                                                            new Action(delegate
                 {
-                    StatusText.Text = string.Format(LocalizedStrings.Current.Str_GetReady, new object[0]);
+                    StatusText.Text = string.Format(Localizer.Current.DiTitleExtract, new object[0]);
                     WndwTitle = StatusText.Text;
                     InstallProgress.IsIndeterminate = true;
                     if (ItunesInstallationManager.ItunesInstallerIsExists)
@@ -172,15 +173,15 @@ namespace DriversInstaller
                     }
                 }));
             };
-            ItunesInstallationManager.DownloadingProgressChanged += OnDownloadingProgressChanged;
+            ItunesInstallationManager.Progress += OnDownloadingProgressChanged;
             ItunesInstallationManager.DownloadProcessCompleted += OnDownloadProcessCompleted;
-            ItunesInstallationManager.ExtractionProcessCompleted += delegate
+            ItunesInstallationManager.ProcessingChanged += delegate
             {
                 object e = Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
                                                                   new Action(delegate
                 {
-                    StatusText.Text = string.Format(LocalizedStrings.Current.Str_Success, new object[0]);
-                    WndwTitle = LocalizedStrings.Current.Wndw_Title_OK;
+                    StatusText.Text = string.Format(Localizer.Current.DiContentExtractFinished, new object[0]);
+                    WndwTitle = Localizer.Current.DiTitleExtract;
                     if (ItunesInstallationManager.ItunesInstallerIsExists)
                     {
                         TaskbarHelper.SetTaskbarProgressState(Application.Current.MainWindow, Taskbar.TaskbarState.Paused);
@@ -190,10 +191,10 @@ namespace DriversInstaller
                     InstallProgress.IsIndeterminate = true;
                 }));
             };
-            ItunesInstallationManager.InstallationCompleted += OnInstallationCompleted;
-            ItunesInstallationManager.InjectionErrorOccurred += InstallationFail;
-            ItunesInstallationManager.ItunesUninstalled += OnItunesUninstalled;
-            ItunesInstallationManager.InstallationMessageChange += OnInstallationMessageChange;
+            ItunesInstallationManager.AvailabilityChanged += OnInstallationCompleted;
+            ItunesInstallationManager.Completed += InstallationFail;
+            ItunesInstallationManager.InfoReceived += OnItunesUninstalled;
+            ItunesInstallationManager.MessageReceived += OnInstallationMessageChange;
         }
 
         public void InitializeInstaller(string pathToServiceExeForCompatibilityMode)
@@ -205,7 +206,7 @@ namespace DriversInstaller
 
         public void StartHelperDownload(string downloadUri)
         {
-            ItunesInstallationManager.SetItunesDownloadUri(new Uri(downloadUri));
+            ItunesInstallationManager.PrepareDownload(new Uri(downloadUri));
         }
 
         private void SendReportBtn_OnClick(object sender, RoutedEventArgs e)
@@ -214,7 +215,7 @@ namespace DriversInstaller
             {
                 // The crash folder is created only when a failure stored an exception. Either way
                 // the application exits with code 1.
-                var reportFolder = System.IO.Path.Combine(AppPaths.WorkDirectoryPath, "Crash");
+                var reportFolder = System.IO.Path.Combine(WorkDirectory.WorkDirectoryPath, "Crash");
                 if (!Directory.Exists(reportFolder))
                     Directory.CreateDirectory(reportFolder);
             }
@@ -265,8 +266,8 @@ namespace DriversInstaller
                                                                           {
                                                                               StatusText.Text =
                                                                                   string.Format(
-                                                                                  LocalizedStrings.Current.
-                                                                                  Str_Decompressing, new object[0]);
+                                                                                  Localizer.Current.
+                                                                                  DiContentExtractStarted, new object[0]);
                                                                               InstallProgress.
                                                                                   IsIndeterminate = true;
                                                                           }));
@@ -316,13 +317,13 @@ namespace DriversInstaller
             {
                 // The null check covers a close before the background work has created the
                 // installer.
-                if (MainWindow.ItunesInstallationManager != null && MainWindow.ItunesInstallationManager.IsInstallationInProgress())
+                if (MainWindow.ItunesInstallationManager != null && MainWindow.ItunesInstallationManager.CanInstall())
                 {
-                    if (System.Windows.MessageBox.Show(LocalizedStrings.Current.Msg_ConfirmClose, string.Empty, System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question) == System.Windows.MessageBoxResult.Yes)
+                    if (System.Windows.MessageBox.Show(Localizer.Current.DiCancelConfirmation, string.Empty, System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question) == System.Windows.MessageBoxResult.Yes)
                     {
                         // Answering Yes cancels the installation and lets the window close.
                         // Answering No cancels the close instead.
-                        MainWindow.ItunesInstallationManager.CancelInstallation();
+                        MainWindow.ItunesInstallationManager.StartDownload();
                     }
                     else
                     {
@@ -358,8 +359,8 @@ namespace DriversInstaller
                 }
                 // The megabyte figures use integer division by 1,048,576. For example, 1,572,864
                 // bytes shows as 1 MB, and anything under 1 MB shows as 0.
-                Owner.StatusText.Text = string.Format(string.Format("({0} MB of {1} MB) {2}", (BytesReceived / 1048576UL), (TotalBytes / 1048576UL), LocalizedStrings.Current.Str_Loading));
-                Owner.WndwTitle = string.Format(string.Format("{0}% {1}", Percent, LocalizedStrings.Current.Wndw_Title_Loading));
+                Owner.StatusText.Text = string.Format(string.Format("({0} MB of {1} MB) {2}", (BytesReceived / 1048576UL), (TotalBytes / 1048576UL), Localizer.Current.DiContentProgress));
+                Owner.WndwTitle = string.Format(string.Format("{0}% {1}", Percent, Localizer.Current.DiTitleProgress));
                 // Percent maps directly onto the bar because the XAML sets the range to 0 through
                 // 100.
                 Owner.InstallProgress.Value = Percent;
@@ -397,14 +398,14 @@ namespace DriversInstaller
                     }
                     else
                     {
-                        Owner.StatusText.Text = LocalizedStrings.Current.Str_WillTry;
-                        Owner.WndwTitle = LocalizedStrings.Current.Wndw_Title_Conflict;
+                        Owner.StatusText.Text = Localizer.Current.DiContentUnknownError;
+                        Owner.WndwTitle = Localizer.Current.DiTitleUnknownError;
                     }
                 }
                 else
                 {
-                    Owner.StatusText.Text = LocalizedStrings.Current.Str_WillTry;
-                    Owner.WndwTitle = LocalizedStrings.Current.Wndw_Title_Conflict;
+                    Owner.StatusText.Text = Localizer.Current.DiContentUnknownError;
+                    Owner.WndwTitle = Localizer.Current.DiTitleUnknownError;
                 }
                 Owner.InstallProgress.IsIndeterminate = false;
                 // A small fixed value keeps a visible red segment on the bar after the
@@ -432,7 +433,7 @@ namespace DriversInstaller
                 // driver" label. Other messages are shown as they are, followed by the removing
                 // suffix.
                 string text = Message.Contains("iTunes") ? "Sync driver" : Message;
-                Owner.StatusText.Text = string.Format(text + LocalizedStrings.Current.Str_Removing, new object[0]);
+                Owner.StatusText.Text = string.Format(text + Localizer.Current.DiContentMsiInstallFinished, new object[0]);
             }
         }
         private sealed class InstallStatus
@@ -447,7 +448,7 @@ namespace DriversInstaller
                 // This uses the same substitution as ShowSyncMessage, followed by the installing
                 // suffix.
                 string text = Message.Contains("iTunes") ? "Sync driver" : Message;
-                Owner.StatusText.Text = string.Format(text + LocalizedStrings.Current.Str_Installing, new object[0]);
+                Owner.StatusText.Text = string.Format(text + Localizer.Current.DiContentMsiInstallStarted, new object[0]);
             }
         }
     }

@@ -1,0 +1,7 @@
+namespace DriverInstaller {
+    /// <summary>
+    /// Base of the installer's components.
+    /// </summary>
+    public abstract class ComponentBase {
+    }
+}

@@ -1,0 +1,8 @@
+namespace DriverInstaller {
+    public enum DriverState {
+        Idle,
+        Downloading,
+        Installing,
+        Finished
+    }
+}
