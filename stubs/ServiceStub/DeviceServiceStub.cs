@@ -53,8 +53,8 @@ namespace ServiceStub {
 		/// </summary>
 		public ServiceHost Open() {
 			var host = new ServiceHost(this);
-			host.AddServiceEndpoint(typeof(IAnimationService), new NetTcpBinding(SecurityMode.None), WcfClientsController.AnimationServiceAddress);
-			host.AddServiceEndpoint(typeof(ILoggingService), new NetTcpBinding(SecurityMode.None), WcfClientsController.LoggingServiceAddress);
+			host.AddServiceEndpoint(typeof(IAnimationService), WcfClientsController.CreateBinding(), WcfClientsController.AnimationServiceAddress);
+			host.AddServiceEndpoint(typeof(ILoggingService), WcfClientsController.CreateBinding(), WcfClientsController.LoggingServiceAddress);
 			host.Open();
 			return host;
 		}

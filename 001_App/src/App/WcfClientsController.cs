@@ -15,11 +15,18 @@ namespace App {
 		}
 
 		public AnimationServiceClient CreateServiceClient() {
-			return Open(new AnimationServiceClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(AnimationServiceAddress)));
+			return Open(new AnimationServiceClient(CreateBinding(), new EndpointAddress(AnimationServiceAddress)));
 		}
 
 		public LoggingServiceClient CreateOperationsClient() {
-			return Open(new LoggingServiceClient(new NetTcpBinding(SecurityMode.None), new EndpointAddress(LoggingServiceAddress)));
+			return Open(new LoggingServiceClient(CreateBinding(), new EndpointAddress(LoggingServiceAddress)));
+		}
+
+		/// <summary>
+		/// The binding of both contracts; the service's end must use the same one.
+		/// </summary>
+		public static NetTcpBinding CreateBinding() {
+			return new NetTcpBinding(SecurityMode.None);
 		}
 
 		private static T Open<T>(T client) where T : class, ICommunicationObject {
