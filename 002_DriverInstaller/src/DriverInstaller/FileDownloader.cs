@@ -51,12 +51,16 @@ namespace DriverInstaller {
             // A cancel also comes with an error: it is neither a failure nor a completion.
             if (e.Cancelled)
                 return;
-            try {
-                if (e.Error != null)
-                    throw e.Error;
-                File.Move(context.TempDriverName, context.LoadedDriverName);
-            } catch (Exception ex) {
-                RaiseError(new List<ErrorMessage> { context.ErrorsHolder[0] }, ex, false, true);
+            Exception error = e.Error;
+            if (error == null) {
+                try {
+                    File.Move(context.TempDriverName, context.LoadedDriverName);
+                } catch (Exception ex) {
+                    error = ex;
+                }
+            }
+            if (error != null) {
+                RaiseError(new List<ErrorMessage> { context.ErrorsHolder[0] }, error, false, true);
                 return;
             }
             EventHandler handler = Completed;
