@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.Reflection;
+using System.ServiceModel;
 using System.Text;
 using System.Threading;
 using App;
@@ -12,6 +14,13 @@ using Xunit;
 
 namespace PhoneStick.Tests {
 	public class ServiceManagerTests {
+		/// <summary>
+		/// The manager's current client, the one that a reconnect replaces.
+		/// </summary>
+		static ICommunicationObject ClientOf(object manager) {
+			return (ICommunicationObject)manager.GetType().GetField("client", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+		}
+
 		[Fact]
 		public void AnimationServiceManager_ReturnsWhatTheServiceComputed_UntilClosed() {
 			var manager = AnimationServiceManager.Instance;
@@ -21,6 +30,11 @@ namespace PhoneStick.Tests {
 				Assert.Equal("E:", Encoding.UTF8.GetString(manager.GetDeviceProperties("E:")));
 				Assert.Equal(new byte[] { 1, 2, 3 }, manager.PrepareAnimation(new byte[] { 1 }, new byte[] { 2, 3 }));
 				Assert.Equal(new byte[] { 2, 3, 1 }, manager.ReturnAnimatedElement(new byte[] { 1 }, new byte[] { 2, 3 }));
+				// A reconnect, as the timer makes, closes the client it replaces.
+				var replaced = ClientOf(manager);
+				manager.Connect();
+				Assert.Equal(CommunicationState.Closed, replaced.State);
+				Assert.Equal("F:", Encoding.UTF8.GetString(manager.GetDeviceProperties("F:")));
 				manager.Close();
 				Assert.False(manager.IsConnected());
 			}
@@ -42,6 +56,9 @@ namespace PhoneStick.Tests {
 			var service = new DeviceServiceStub();
 			using (service.Open()) {
 				manager.Connect();
+				var replaced = ClientOf(manager);
+				manager.Connect();
+				Assert.Equal(CommunicationState.Closed, replaced.State);
 				manager.WriteLog("Tests", "first", LogMessageLevel.Info);
 				manager.SetLoggerThreshold(LogMessageLevel.Warning);
 				manager.WriteLog("Tests", "dropped", LogMessageLevel.Info);

@@ -80,7 +80,13 @@ namespace App {
 			lock (this) {
 				var newClient = WcfClientsController.Instance.CreateServiceClient();
 				if (newClient != null) {
-					// The previous client is replaced but not closed here.
+					// The previous client is closed, and its fault handler removed, as it is replaced.
+					if (this.client != null) {
+						try {
+							this.client.InnerChannel.Faulted -= new EventHandler(OnChannelFaulted);
+							this.client.Close();
+						} catch { }
+					}
 					this.client = newClient;
 					this.client.InnerChannel.Faulted += new EventHandler(OnChannelFaulted);
 					// Reconnect time follows the binding's receive timeout.
@@ -91,8 +97,11 @@ namespace App {
 		}
   		
 		private void OnChannelFaulted(object sender, EventArgs e) {
-			reconnectInterval = TimeSpan.FromSeconds(5);
-			ScheduleReconnect();
+			// Taken with Connect's lock, so a Connect under way can't overwrite the fault interval.
+			lock (this) {
+				reconnectInterval = TimeSpan.FromSeconds(5);
+				ScheduleReconnect();
+			}
 		}
         private void ScheduleReconnect() {
 			// Fires once at 90% of the interval, no repeat; a 1 minute interval gives 54 seconds,

@@ -308,6 +308,7 @@ namespace App {
                 // registry value into its text form. For example, a DWORD 1 becomes "1", which
                 // later falls to the English default.
                 locale = Convert.ToString(Common.WinInterop.Helpers.RegistryHelper.SafeGetValue(registryKey, "locale", null, RegistryValueOptions.None));
+                registryKey.Close();
                 // An empty value is treated the same as a missing one.
                 if (string.IsNullOrEmpty(locale))
                     locale = "en";
@@ -878,7 +879,7 @@ namespace App {
                                 case "w2_trustRestrictions_content_1":
                                     TrustRestrictionsContent1 = value;
                                     break;
-                                case " w2_trustRestrictions_content_2":
+                                case "w2_trustRestrictions_content_2":
                                     TrustRestrictionsContent2 = value;
                                     break;
                                 case "w2_welcomeVideo_content":

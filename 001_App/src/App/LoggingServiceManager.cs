@@ -57,6 +57,13 @@ namespace App {
 				// Uses the operations client factory, not the service client one.
 				var newClient = WcfClientsController.Instance.CreateOperationsClient();
 				if (newClient != null) {
+					// The previous client is closed, and its fault handler removed, as it is replaced.
+					if (this.client != null) {
+						try {
+							this.client.InnerChannel.Faulted -= new EventHandler(OnChannelFaulted);
+							this.client.Close();
+						} catch { }
+					}
 					this.client = newClient;
 					this.client.InnerChannel.Faulted += new EventHandler(OnChannelFaulted);
 					// The next reconnect is scheduled at 90% of this timeout.
@@ -67,9 +74,12 @@ namespace App {
 		}
   		
 		private void OnChannelFaulted(object sender, EventArgs e) {
-			// After a fault, retry in 4.5 seconds (90% of 5).
-			reconnectInterval = TimeSpan.FromSeconds(5);
-			ScheduleReconnect();
+			// After a fault, retry in 4.5 seconds (90% of 5); taken with Connect's lock, so a Connect
+			// under way can't overwrite the fault interval.
+			lock (this) {
+				reconnectInterval = TimeSpan.FromSeconds(5);
+				ScheduleReconnect();
+			}
 		}
         private void ScheduleReconnect() {
 			var changed = reconnectTimer.Change(TimeSpan.FromMinutes(reconnectInterval.TotalMinutes * 0.9), TimeSpan.FromMilliseconds(-1));
