@@ -89,7 +89,7 @@ namespace DriversInstaller.Tests {
 			installer.PrepareDownload(new Uri(baseUri + "driver"));
 			Assert.True(installer.CanInstall());
 			Assert.True(WaitFor(() => progressTotal == BodySize));
-			installer.StartDownload();
+			installer.CancelInstallation();
 			Assert.True(WaitFor(() => clientLeft));
 			Assert.False(downloaded);
 			Assert.Null(errors);

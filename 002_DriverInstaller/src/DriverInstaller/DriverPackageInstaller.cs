@@ -15,7 +15,7 @@ namespace DriverInstaller {
     /// <summary>
     /// Extracts the driver archive into the install cache, then runs each matching Windows
     /// Installer package one at a time on the thread pool, with the calling thread waiting on
-    /// stepDone between steps.
+    /// stepDone between steps; a step that failed sets stepFailed and ends the sequence.
     /// </summary>
     internal sealed class DriverPackageInstaller : DownloadTaskBase {
         private const int MaxPath = 260;
@@ -30,6 +30,7 @@ namespace DriverInstaller {
         [DllImport("shfolder.dll", EntryPoint = "SHGetFolderPath", CharSet = CharSet.Auto)]
         private static extern int SHGetFolderPath(IntPtr ownerWindow, int folder, IntPtr token, int flags, StringBuilder path);
         private readonly ManualResetEvent stepDone = new ManualResetEvent(false);
+        private bool stepFailed;
         internal DriverPackageInstaller(InstallContext installContext) : base(installContext) {
         }
         /// <summary>
@@ -70,11 +71,15 @@ namespace DriverInstaller {
                     context.ErrorsHolder[1]
                 }, ex, true, false);
             } finally {
-                // stepDone is set and ExtractionCompleted(true) is raised only when no exception
-                // was thrown. On failure, the error is reported through RaiseError instead.
+                // ExtractionCompleted(true) is raised only when no exception was thrown. On
+                // failure, the error is reported through RaiseError instead, and stepDone is set
+                // with stepFailed so the waiting install sequence ends.
                 if (succeeded) {
                     this.stepDone.Set();
                     this.OnExtractionCompleted(true);
+                } else {
+                    this.stepFailed = true;
+                    this.stepDone.Set();
                 }
                 if (archiver != null) {
                     archiver.Close();
@@ -97,9 +102,9 @@ namespace DriverInstaller {
                     this.OnFileStarted(Path.GetFileName(packagePath));
                     // "n" gives /qn (no UI) and "r" gives /qr (reduced UI).
                     string uiLevel = quiet ? "n" : "r";
-                    // These extra properties are appended only when suppressShortcuts is false.
-                    // When it is true, nothing follows ALLUSERS=1.
-                    string extraProperties = suppressShortcuts ? string.Empty : "ARPSYSTEMCOMPONENT=1 DESKTOP_SHORTCUTS=0";
+                    // These extra properties are appended only when suppressShortcuts is true.
+                    // When it is false, nothing follows ALLUSERS=1.
+                    string extraProperties = suppressShortcuts ? "ARPSYSTEMCOMPONENT=1 DESKTOP_SHORTCUTS=0" : string.Empty;
                     installer = new Process {
                         StartInfo = new ProcessStartInfo {
                             FileName = "msiexec.exe",
@@ -122,10 +127,13 @@ namespace DriverInstaller {
                     }, ex, true, false);
                     return false;
                 } finally {
-                    // Progress and stepDone are signalled only when msiexec started and exited
-                    // without an exception.
+                    // Progress is signalled only when msiexec started and exited without an
+                    // exception; otherwise stepDone is set with stepFailed so the sequence ends.
                     if (succeeded) {
                         this.OnFileCompleted(Path.GetFileName(packagePath));
+                        this.stepDone.Set();
+                    } else {
+                        this.stepFailed = true;
                         this.stepDone.Set();
                     }
                     if (installer != null) {
@@ -156,6 +164,8 @@ namespace DriverInstaller {
             // WaitOne blocks until the next step signals. The order of these two calls matters.
             this.stepDone.WaitOne();
             this.stepDone.Reset();
+            if (this.stepFailed)
+                return;
             // Each package is queued and then waited for before the next one starts. Packages
             // therefore install strictly in sequence: application support first, then mobile
             // device support, then Bonjour.
@@ -163,19 +173,25 @@ namespace DriverInstaller {
                 this.QueueInstall(Path.Combine(context.DriversInstallCacheDir, applicationPackage), true, true);
                 this.stepDone.WaitOne();
                 this.stepDone.Reset();
+                if (this.stepFailed)
+                    return;
             }
             foreach (string mobileDevicePackage in this.FindPackageFiles(context.MobileDeviceSupportNames)) {
                 this.QueueInstall(Path.Combine(context.DriversInstallCacheDir, mobileDevicePackage), true, true);
                 this.stepDone.WaitOne();
                 this.stepDone.Reset();
+                if (this.stepFailed)
+                    return;
             }
             foreach (string bonjourPackage in this.FindPackageFiles(context.BonjourSupportNames)) {
                 this.QueueInstall(Path.Combine(context.DriversInstallCacheDir, bonjourPackage), true, true);
                 this.stepDone.WaitOne();
                 this.stepDone.Reset();
+                if (this.stepFailed)
+                    return;
             }
             // Runs only after every queued install has signalled, so the cache is not cleared
-            // while msiexec may still be reading a package.
+            // while msiexec may still be reading a package. A failed step returns before it.
             this.ClearCacheDirectory();
             // Completion is posted asynchronously to the UI dispatcher, so InstallationCompleted
             // handlers run on the UI thread.

@@ -42,8 +42,8 @@ namespace DriverInstaller {
                 packageInstaller.ExtractionStarting += OnExtractionStarting;
                 packageInstaller.InstallationCompleted += OnInstallationCompleted;
 
-                // Any failure here leaves the cache, temp and installer paths null; later path
-                // checks then see no cached installer.
+                // The paths are set before the cache folder is created, so a failure to create it
+                // leaves no null path: the cache is then seen empty and the download reports it.
                 try {
                     // The cache folder is shared by all users, e.g.
                     // CommonApplicationData\Dratedex\<product>\DriversCache.
@@ -58,14 +58,14 @@ namespace DriverInstaller {
                         )
                     );
 
-                    if (!Directory.Exists(context.DriversInstallCacheDir)) {
-                        DirectoryInfo cacheDirectory = Directory.CreateDirectory(context.DriversInstallCacheDir);
-                    }
-
                     context.TempDriverName = Path.Combine(context.DriversInstallCacheDir, "DriverTemp");
                     // A file at this path is taken as a finished download and is installed without
                     // fetching again.
                     context.LoadedDriverName = Path.Combine(context.DriversInstallCacheDir, "iTunesSetup.exe");
+
+                    if (!Directory.Exists(context.DriversInstallCacheDir)) {
+                        DirectoryInfo cacheDirectory = Directory.CreateDirectory(context.DriversInstallCacheDir);
+                    }
                 } catch (Exception) {}
 
             }
@@ -104,7 +104,7 @@ namespace DriverInstaller {
             }
         }
 
-        public void StartDownload() {
+        public void CancelInstallation() {
             // Only a running download is acted on; it is stopped and the state is left as
             // Downloading.
             bool lockTaken = stateLock.TryEnterWriteLock(1000);
@@ -133,7 +133,7 @@ namespace DriverInstaller {
 
         private void SetState(DriverState newState) {
             // Waits without a timeout, unlike the one-second tries in CanInstall and
-            // StartDownload.
+            // CancelInstallation.
             stateLock.EnterWriteLock();
             try {
                 state = newState;
@@ -150,7 +150,7 @@ namespace DriverInstaller {
 
             // More than one file in the cache is treated as leftovers and the cache is cleared
             // before the installer file is checked.
-            if (new DirectoryInfo(context.DriversInstallCacheDir).GetFiles().Length > 1) {
+            if (Directory.Exists(context.DriversInstallCacheDir) && new DirectoryInfo(context.DriversInstallCacheDir).GetFiles().Length > 1) {
                 bool cleared = downloader.ClearCacheDirectory();
             }
             #endregion

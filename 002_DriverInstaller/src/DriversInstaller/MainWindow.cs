@@ -323,7 +323,7 @@ namespace DriversInstaller
                     {
                         // Answering Yes cancels the installation and lets the window close.
                         // Answering No cancels the close instead.
-                        MainWindow.ItunesInstallationManager.StartDownload();
+                        MainWindow.ItunesInstallationManager.CancelInstallation();
                     }
                     else
                     {
