@@ -71,15 +71,13 @@ namespace DriverInstaller {
                     context.ErrorsHolder[1]
                 }, ex, true, false);
             } finally {
-                // ExtractionCompleted(true) is raised only when no exception was thrown. On
-                // failure, the error is reported through RaiseError instead, and stepDone is set
-                // with stepFailed so the waiting install sequence ends.
+                // stepDone is always set, with stepFailed telling the waiting install sequence
+                // whether to go on. ExtractionCompleted(true) is raised only when no exception was
+                // thrown; on failure, the error is reported through RaiseError instead.
+                this.stepFailed = !succeeded;
+                this.stepDone.Set();
                 if (succeeded) {
-                    this.stepDone.Set();
                     this.OnExtractionCompleted(true);
-                } else {
-                    this.stepFailed = true;
-                    this.stepDone.Set();
                 }
                 if (archiver != null) {
                     archiver.Close();
@@ -128,14 +126,12 @@ namespace DriverInstaller {
                     return false;
                 } finally {
                     // Progress is signalled only when msiexec started and exited without an
-                    // exception; otherwise stepDone is set with stepFailed so the sequence ends.
+                    // exception; stepDone is always set, with stepFailed ending the sequence.
                     if (succeeded) {
                         this.OnFileCompleted(Path.GetFileName(packagePath));
-                        this.stepDone.Set();
-                    } else {
-                        this.stepFailed = true;
-                        this.stepDone.Set();
                     }
+                    this.stepFailed = !succeeded;
+                    this.stepDone.Set();
                     if (installer != null) {
                         installer.Close();
                     }
