@@ -36,7 +36,7 @@ namespace DriversInstaller.Tests {
 			new Thread(Serve) { IsBackground = true }.Start();
 			installer = new ItunesInstaller(productName);
 			installer.Progress += (received, total) => progressTotal = total;
-			installer.Completed += (list, exception, showSendReport, tryAgain) => { showTryAgain = tryAgain; errors = list; };
+			installer.ErrorOccurred += (list, exception, showSendReport, tryAgain) => { showTryAgain = tryAgain; errors = list; };
 			installer.DownloadProcessCompleted += success => downloaded = true;
 		}
 
@@ -87,7 +87,7 @@ namespace DriversInstaller.Tests {
 		[Fact]
 		public void Download_ReportsProgressAndStopsOnCancel_WithNeitherCompletionNorError() {
 			installer.PrepareDownload(new Uri(baseUri + "driver"));
-			Assert.True(installer.CanInstall());
+			Assert.True(installer.IsInProgress());
 			Assert.True(WaitFor(() => progressTotal == BodySize));
 			installer.CancelInstallation();
 			Assert.True(WaitFor(() => clientLeft));
@@ -102,7 +102,7 @@ namespace DriversInstaller.Tests {
 			Assert.Equal(Localizer.Current.DiTitleDownloadingError, errors[0].Title);
 			Assert.Equal(Localizer.Current.DiContentDownloadingError, errors[0].Discription);
 			Assert.True(showTryAgain);
-			Assert.False(installer.CanInstall());
+			Assert.False(installer.IsInProgress());
 			Assert.False(downloaded);
 		}
 
@@ -112,7 +112,7 @@ namespace DriversInstaller.Tests {
 			File.WriteAllText(Path.Combine(CacheDirectory, "over.tmp"), "");
 			installer.PrepareDownload(new Uri("file:///nonexistent/driver.exe"));
 			Assert.Empty(Directory.GetFiles(CacheDirectory));
-			Assert.False(installer.CanInstall());
+			Assert.False(installer.IsInProgress());
 			Thread.Sleep(500);
 			Assert.Null(errors);
 		}

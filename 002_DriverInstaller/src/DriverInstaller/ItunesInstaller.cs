@@ -64,7 +64,7 @@ namespace DriverInstaller {
                     context.LoadedDriverName = Path.Combine(context.DriversInstallCacheDir, "iTunesSetup.exe");
 
                     if (!Directory.Exists(context.DriversInstallCacheDir)) {
-                        DirectoryInfo cacheDirectory = Directory.CreateDirectory(context.DriversInstallCacheDir);
+                        Directory.CreateDirectory(context.DriversInstallCacheDir);
                     }
                 } catch (Exception) {}
 
@@ -72,12 +72,12 @@ namespace DriverInstaller {
         }
 
         #region Properties
-        public bool ItunesInstallerIsExists { get { return context.IsWindows8OrNewer; } }
+        public bool IsWindows8OrNewer { get { return context.IsWindows8OrNewer; } }
         #endregion
 
-        public bool CanInstall() {
+        public bool IsInProgress() {
             // If the lock is not obtained within one second, state is still read without it.
-            bool lockTaken = stateLock.TryEnterWriteLock(1000);
+            stateLock.TryEnterWriteLock(1000);
             try {
                 // True only while a download or installation is under way.
                 switch (state) {
@@ -107,7 +107,7 @@ namespace DriverInstaller {
         public void CancelInstallation() {
             // Only a running download is acted on; it is stopped and the state is left as
             // Downloading.
-            bool lockTaken = stateLock.TryEnterWriteLock(1000);
+            stateLock.TryEnterWriteLock(1000);
             try {
                 switch (state) {
                     case DriverState.Idle: {
@@ -132,7 +132,7 @@ namespace DriverInstaller {
         }
 
         private void SetState(DriverState newState) {
-            // Waits without a timeout, unlike the one-second tries in CanInstall and
+            // Waits without a timeout, unlike the one-second tries in IsInProgress and
             // CancelInstallation.
             stateLock.EnterWriteLock();
             try {
@@ -151,7 +151,7 @@ namespace DriverInstaller {
             // More than one file in the cache is treated as leftovers and the cache is cleared
             // before the installer file is checked.
             if (Directory.Exists(context.DriversInstallCacheDir) && new DirectoryInfo(context.DriversInstallCacheDir).GetFiles().Length > 1) {
-                bool cleared = downloader.ClearCacheDirectory();
+                downloader.ClearCacheDirectory();
             }
             #endregion
 
@@ -183,27 +183,25 @@ namespace DriverInstaller {
         private void OnErrorOccurred(
             List<ErrorMessage> errors,
             Exception exception,
-            bool isCritical,
-            bool notifyUser
+            bool showSendReport,
+            bool showTryAgain
         ) {
             // Written without taking the lock, unlike SetState.
             state = DriverState.Finished;
 
-            RaiseError(errors, exception, isCritical, notifyUser);
+            RaiseError(errors, exception, showSendReport, showTryAgain);
         }
 
-        #region Events Completed
+        #region Events ErrorOccurred
         /// <summary>
-        /// Despite its name, this event carries only errors from the downloader or package
-        /// installer.
+        /// Errors from the downloader or package installer.
         /// </summary>
-        public event Action<List<ErrorMessage>, Exception, bool, bool> Completed;
+        public event Action<List<ErrorMessage>, Exception, bool, bool> ErrorOccurred;
 
-        private void RaiseError(List<ErrorMessage> errors, Exception exception, bool isCritical, bool notifyUser) {
-            Action<List<ErrorMessage>, Exception, bool,
-                bool> handler = Completed;
+        private void RaiseError(List<ErrorMessage> errors, Exception exception, bool showSendReport, bool showTryAgain) {
+            Action<List<ErrorMessage>, Exception, bool, bool> handler = ErrorOccurred;
             if (handler != null)
-                handler(errors, exception, isCritical, notifyUser);
+                handler(errors, exception, showSendReport, showTryAgain);
         }
 
         #endregion
@@ -257,31 +255,28 @@ namespace DriverInstaller {
 
         #endregion
 
-        #region Events AvailabilityChanged
+        #region Events InstallationCompleted
 
-        public event Action<bool> AvailabilityChanged;
+        public event Action<bool> InstallationCompleted;
 
         /// <summary>
-        /// Marks the run Finished before handlers run, so a handler calling CanInstall gets false.
+        /// Marks the run Finished before handlers run, so a handler calling IsInProgress gets false.
         /// </summary>
         private void OnInstallationCompleted(bool success) {
             SetState(DriverState.Finished);
 
-            Action<bool> handler = AvailabilityChanged;
+            Action<bool> handler = InstallationCompleted;
             if (handler != null)
                 handler(success);
         }
         #endregion
 
-        #region Events ProcessingChanged
+        #region Events ExtractionCompleted
 
-        public event Action<bool> ProcessingChanged;
+        public event Action<bool> ExtractionCompleted;
 
-        /// <summary>
-        /// Reports extraction success or failure, not the busy state.
-        /// </summary>
         private void OnExtractionCompleted(bool success) {
-            Action<bool> handler = ProcessingChanged;
+            Action<bool> handler = ExtractionCompleted;
             if (handler != null)
                 handler(success);
         }

@@ -120,9 +120,9 @@ namespace DriversInstaller
             // Any platform other than X64 gets the 32-bit package.
             link += (SystemInfo.OsPlatform != Platform.X64) ? "32" : "64";
             StartHelperDownload(link);
-            // Taskbar progress is touched only while ItunesInstallerIsExists is true. Every
+            // Taskbar progress is touched only while IsWindows8OrNewer is true. Every
             // handler that changes the taskbar repeats this check.
-            if (ItunesInstallationManager.ItunesInstallerIsExists)
+            if (ItunesInstallationManager.IsWindows8OrNewer)
             {
                 Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
                     new Action(WindowHandlers.Instance.SetTaskbarIndeterminate));
@@ -137,7 +137,7 @@ namespace DriversInstaller
             {
                 StatusText.Text = string.Format(Localizer.Current.DiContentInstalled, new object[0]);
                 WndwTitle = Localizer.Current.DiTitleSuccessful;
-                if (ItunesInstallationManager.ItunesInstallerIsExists)
+                if (ItunesInstallationManager.IsWindows8OrNewer)
                 {
                     TaskbarHelper.SetTaskbarProgressState(Application.Current.MainWindow, Taskbar.TaskbarState.Normal);
                 }
@@ -167,7 +167,7 @@ namespace DriversInstaller
                     StatusText.Text = string.Format(Localizer.Current.DiTitleExtract, new object[0]);
                     WndwTitle = StatusText.Text;
                     InstallProgress.IsIndeterminate = true;
-                    if (ItunesInstallationManager.ItunesInstallerIsExists)
+                    if (ItunesInstallationManager.IsWindows8OrNewer)
                     {
                         TaskbarHelper.SetTaskbarProgressState(Application.Current.MainWindow, Taskbar.TaskbarState.Normal);
                     }
@@ -175,14 +175,14 @@ namespace DriversInstaller
             };
             ItunesInstallationManager.Progress += OnDownloadingProgressChanged;
             ItunesInstallationManager.DownloadProcessCompleted += OnDownloadProcessCompleted;
-            ItunesInstallationManager.ProcessingChanged += delegate
+            ItunesInstallationManager.ExtractionCompleted += delegate
             {
                 object e = Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
                                                                   new Action(delegate
                 {
                     StatusText.Text = string.Format(Localizer.Current.DiContentExtractFinished, new object[0]);
                     WndwTitle = Localizer.Current.DiTitleExtract;
-                    if (ItunesInstallationManager.ItunesInstallerIsExists)
+                    if (ItunesInstallationManager.IsWindows8OrNewer)
                     {
                         TaskbarHelper.SetTaskbarProgressState(Application.Current.MainWindow, Taskbar.TaskbarState.Paused);
                     }
@@ -191,8 +191,8 @@ namespace DriversInstaller
                     InstallProgress.IsIndeterminate = true;
                 }));
             };
-            ItunesInstallationManager.AvailabilityChanged += OnInstallationCompleted;
-            ItunesInstallationManager.Completed += InstallationFail;
+            ItunesInstallationManager.InstallationCompleted += OnInstallationCompleted;
+            ItunesInstallationManager.ErrorOccurred += InstallationFail;
             ItunesInstallationManager.InfoReceived += OnItunesUninstalled;
             ItunesInstallationManager.MessageReceived += OnInstallationMessageChange;
         }
@@ -317,7 +317,7 @@ namespace DriversInstaller
             {
                 // The null check covers a close before the background work has created the
                 // installer.
-                if (MainWindow.ItunesInstallationManager != null && MainWindow.ItunesInstallationManager.CanInstall())
+                if (MainWindow.ItunesInstallationManager != null && MainWindow.ItunesInstallationManager.IsInProgress())
                 {
                     if (System.Windows.MessageBox.Show(Localizer.Current.DiCancelConfirmation, string.Empty, System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question) == System.Windows.MessageBoxResult.Yes)
                     {
@@ -364,7 +364,7 @@ namespace DriversInstaller
                 // Percent maps directly onto the bar because the XAML sets the range to 0 through
                 // 100.
                 Owner.InstallProgress.Value = Percent;
-                if (MainWindow.ItunesInstallationManager.ItunesInstallerIsExists)
+                if (MainWindow.ItunesInstallationManager.IsWindows8OrNewer)
                 {
                     TaskbarHelper.SetTaskbarProgress(System.Windows.Application.Current.MainWindow, Percent);
                 }
@@ -414,7 +414,7 @@ namespace DriversInstaller
                 Owner.InstallProgress.Foreground = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Red);
                 Owner.SendReportVisibility = ShowSendReport ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
                 Owner.TryAgainVisibility = ShowTryAgain ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
-                if (MainWindow.ItunesInstallationManager.ItunesInstallerIsExists)
+                if (MainWindow.ItunesInstallationManager.IsWindows8OrNewer)
                 {
                     TaskbarHelper.SetTaskbarProgressState(System.Windows.Application.Current.MainWindow, Taskbar.TaskbarState.Error);
                 }
