@@ -129,7 +129,7 @@ namespace DriversInstaller
             }
         }
 
-        private void OnInstallationCompleted(bool obj)
+        private void OnInstallationCompleted(bool success)
         {
             // Invoke blocks the raising thread until the completion UI, including the restart
             // prompt, has run.
@@ -177,7 +177,7 @@ namespace DriversInstaller
             ItunesInstallationManager.DownloadProcessCompleted += OnDownloadProcessCompleted;
             ItunesInstallationManager.ExtractionCompleted += delegate
             {
-                object e = Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
+                Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
                                                                   new Action(delegate
                 {
                     StatusText.Text = string.Format(Localizer.Current.DiContentExtractFinished, new object[0]);
@@ -193,15 +193,15 @@ namespace DriversInstaller
             };
             ItunesInstallationManager.InstallationCompleted += OnInstallationCompleted;
             ItunesInstallationManager.ErrorOccurred += InstallationFail;
-            ItunesInstallationManager.InfoReceived += OnItunesUninstalled;
+            ItunesInstallationManager.InfoReceived += OnPackageInstalled;
             ItunesInstallationManager.MessageReceived += OnInstallationMessageChange;
         }
 
-        public void InitializeInstaller(string pathToServiceExeForCompatibilityMode)
+        public void InitializeInstaller(string productName)
         {
             // This replaces the static manager. A retry builds a new instance and subscribes to it
             // again, so ConfirmClose always sees the latest one.
-            ItunesInstallationManager = new ItunesInstaller(pathToServiceExeForCompatibilityMode, "Dratedex");
+            ItunesInstallationManager = new ItunesInstaller(productName, "Dratedex");
         }
 
         public void StartHelperDownload(string downloadUri)
@@ -240,71 +240,58 @@ namespace DriversInstaller
 
         private void OnDownloadingProgressChanged(ulong current, ulong maximum)
         {
-            ProgressUpdate m = new ProgressUpdate();
-            m.Owner = this;
-            m.BytesReceived = current;
-            m.TotalBytes = maximum;
+            ProgressUpdate update = new ProgressUpdate();
+            update.Owner = this;
+            update.BytesReceived = current;
+            update.TotalBytes = maximum;
             // The percentage is truncated toward zero. For example, 52,428,800 of 104,857,600
             // bytes gives 50, and 99.9% shows as 99.
-            m.Percent = (short)((double)m.BytesReceived /
-                                m.TotalBytes *
+            update.Percent = (short)((double)update.BytesReceived /
+                                update.TotalBytes *
                                 100.0);
             // The values are copied into a ProgressUpdate first, so the UI thread reads a fixed
             // snapshot rather than arguments that later events might change.
-            object e = 
-                         Application.Current.Dispatcher.Invoke(
-                             DispatcherPriority.Normal,
-                             new Action(
-                                        m.UpdateProgressUI));
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(update.UpdateProgressUI));
         }
 
-        private void OnDownloadProcessCompleted(bool obj)
+        private void OnDownloadProcessCompleted(bool success)
         {
-            object err = Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
-                                                                      new Action(
-                                                                          delegate
-                                                                          {
-                                                                              StatusText.Text =
-                                                                                  string.Format(
-                                                                                  Localizer.Current.
-                                                                                  DiContentExtractStarted, new object[0]);
-                                                                              InstallProgress.
-                                                                                  IsIndeterminate = true;
-                                                                          }));
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(delegate
+            {
+                StatusText.Text = string.Format(Localizer.Current.DiContentExtractStarted, new object[0]);
+                InstallProgress.IsIndeterminate = true;
+            }));
         }
 
         private void InstallationFail(List<ErrorMessage> msg, Exception err, bool showSendReportBtn, bool showTryAgainBtn)
         {
-            ErrorState m = new ErrorState();
-            m.Owner = this;
-            m.Errors = msg;
-            m.ShowSendReport = showSendReportBtn;
-            m.ShowTryAgain = showTryAgainBtn;
+            ErrorState failure = new ErrorState();
+            failure.Owner = this;
+            failure.Errors = msg;
+            failure.ShowSendReport = showSendReportBtn;
+            failure.ShowTryAgain = showTryAgainBtn;
             // The exception is stored before the failure UI appears, so the Send Report handler
             // can see it once the button becomes visible.
             _innerException = err;
             // Invoke waits for the failure UI, so the installer thread does not continue until the
             // error is shown.
-            object err1 = Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
-                                                                      new Action(m.ShowFailure));
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(failure.ShowFailure));
         }
 
-        private void OnItunesUninstalled(string obj)
+        private void OnPackageInstalled(string fileName)
         {
-            SyncStatus m = new SyncStatus();
-            m.Owner = this;
-            m.Message = obj;
-            object err = Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal,
-                                                                      new Action(m.ShowSyncMessage));
+            SyncStatus status = new SyncStatus();
+            status.Owner = this;
+            status.Message = fileName;
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(status.ShowSyncMessage));
         }
 
-        private void OnInstallationMessageChange(string obj)
+        private void OnInstallationMessageChange(string fileName)
         {
-            InstallStatus m = new InstallStatus();
-            m.Owner = this;
-            m.Message = obj;
-            object err = 
-                Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(m.ShowInstallMessage));
+            InstallStatus status = new InstallStatus();
+            status.Owner = this;
+            status.Message = fileName;
+            Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(status.ShowInstallMessage));
         }
 
         private sealed class WindowHandlers
