@@ -106,7 +106,7 @@ namespace App {
         private void ScheduleReconnect() {
 			// Fires once at 90% of the interval, no repeat; a 1 minute interval gives 54 seconds,
 			// the 5 second fault interval gives 4.5 seconds.
-			var changed = reconnectTimer.Change(TimeSpan.FromMinutes(reconnectInterval.TotalMinutes * 0.9), TimeSpan.FromMilliseconds(-1));
+			reconnectTimer.Change(TimeSpan.FromMinutes(reconnectInterval.TotalMinutes * 0.9), Timeout.InfiniteTimeSpan);
 		}
 		/// <summary>
 		/// Dispose first so the timer cannot reopen a client after it is closed; errors are

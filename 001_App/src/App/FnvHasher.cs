@@ -10,10 +10,10 @@ namespace App {
 				// Null yields 0, while an empty string yields the offset basis.
 				uint hash = 0;
 				if (value != null) {
-					hash = (2166136261);
+					hash = 2166136261;
 					for (var i = 0; i < value.Length; i++) {
 						// XOR then multiply; wraparound is intended inside unchecked.
-						hash = (value[i] ^ hash) * (16777619);
+						hash = (value[i] ^ hash) * 16777619;
 					}
 				}
 				return hash;

@@ -82,7 +82,7 @@ namespace App {
 			}
 		}
         private void ScheduleReconnect() {
-			var changed = reconnectTimer.Change(TimeSpan.FromMinutes(reconnectInterval.TotalMinutes * 0.9), TimeSpan.FromMilliseconds(-1));
+			reconnectTimer.Change(TimeSpan.FromMinutes(reconnectInterval.TotalMinutes * 0.9), Timeout.InfiniteTimeSpan);
 		}
 		/// <summary>
 		/// Timer is disposed before the client so no reconnect can follow the close.

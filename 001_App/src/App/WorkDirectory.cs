@@ -18,7 +18,7 @@ namespace App
             {
                 try
                 {
-                    var dir = Directory.CreateDirectory(WorkDirectoryPath);
+                    Directory.CreateDirectory(WorkDirectoryPath);
                 }
                 catch { }
             }
@@ -77,7 +77,7 @@ namespace App
                     return false;
                 }
 
-                var dir = Directory.CreateDirectory(WorkDirectoryPath);
+                Directory.CreateDirectory(WorkDirectoryPath);
                 return true;
             }
             catch
