@@ -156,34 +156,24 @@ namespace DriverInstaller {
         }
         internal void InstallSupportPackages() {
             this.StartExtraction();
-            // Blocks until the extraction worker signals. Reset re-arms the event so the next
-            // WaitOne blocks until the next step signals. The order of these two calls matters.
-            this.stepDone.WaitOne();
-            this.stepDone.Reset();
-            if (this.stepFailed)
+            if (!this.WaitForStep())
                 return;
             // Each package is queued and then waited for before the next one starts. Packages
             // therefore install strictly in sequence: application support first, then mobile
             // device support, then Bonjour.
             foreach (string applicationPackage in this.FindPackageFiles(context.ApplicationSupportNames)) {
                 this.QueueInstall(Path.Combine(context.DriversInstallCacheDir, applicationPackage), true, true);
-                this.stepDone.WaitOne();
-                this.stepDone.Reset();
-                if (this.stepFailed)
+                if (!this.WaitForStep())
                     return;
             }
             foreach (string mobileDevicePackage in this.FindPackageFiles(context.MobileDeviceSupportNames)) {
                 this.QueueInstall(Path.Combine(context.DriversInstallCacheDir, mobileDevicePackage), true, true);
-                this.stepDone.WaitOne();
-                this.stepDone.Reset();
-                if (this.stepFailed)
+                if (!this.WaitForStep())
                     return;
             }
             foreach (string bonjourPackage in this.FindPackageFiles(context.BonjourSupportNames)) {
                 this.QueueInstall(Path.Combine(context.DriversInstallCacheDir, bonjourPackage), true, true);
-                this.stepDone.WaitOne();
-                this.stepDone.Reset();
-                if (this.stepFailed)
+                if (!this.WaitForStep())
                     return;
             }
             // Runs only after every queued install has signalled, so the cache is not cleared
@@ -192,6 +182,16 @@ namespace DriverInstaller {
             // Completion is posted asynchronously to the UI dispatcher, so InstallationCompleted
             // handlers run on the UI thread.
             Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(this.RaiseInstallationSucceeded));
+        }
+        /// <summary>
+        /// Blocks until the running step signals, and tells whether it succeeded. Reset re-arms
+        /// the event so the next WaitOne blocks until the next step signals. The order of these
+        /// two calls matters.
+        /// </summary>
+        private bool WaitForStep() {
+            this.stepDone.WaitOne();
+            this.stepDone.Reset();
+            return !this.stepFailed;
         }
         /// <summary>
         /// Patterns with no match are dropped. Two patterns matching the same file yield that file
