@@ -417,8 +417,8 @@ namespace DriversInstaller
             internal void ShowSyncMessage()
             {
                 // Any message containing that product name is replaced with the generic "Sync
-                // driver" label. Other messages are shown as they are, followed by the removing
-                // suffix.
+                // driver" label. Other messages are shown as they are, followed by the
+                // install-finished suffix.
                 string text = Message.Contains("iTunes") ? "Sync driver" : Message;
                 Owner.StatusText.Text = string.Format(text + Localizer.Current.DiContentMsiInstallFinished, new object[0]);
             }
